@@ -1,0 +1,7 @@
+namespace iTunesLibraryManager
+{
+    /// <summary>
+    /// Raised when the transform rules change.
+    /// </summary>
+    public delegate void TransformRulesChangedEventHandler(object sender, TransformRulesChangedEventArgs e);
+}
