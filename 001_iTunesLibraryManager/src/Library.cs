@@ -463,7 +463,7 @@ namespace iTunesLibraryManager
 
 			if (playlistProcessingMode == PlaylistProcessingMode.FILTER_PLAYLISTS)
 			{
-				if (config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.KEEP_ALL)
+				if (config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.INCLUDE_ALL)
 				{
 					return;
 				}
@@ -1254,7 +1254,7 @@ namespace iTunesLibraryManager
 							FormMatchDialogBoxResult result = 
 								FormMatchDialogBox.ShowBox(location, possibleMatch, suggestedFilename, album);
 						
-							if (result == FormMatchDialogBoxResult.NONE || 
+							if (result == FormMatchDialogBoxResult.CLOSED || 
 								result == FormMatchDialogBoxResult.NO_MATCH)
 							{
 								return null;
