@@ -291,8 +291,6 @@ namespace iTunesLibraryManager
 				trackProcessingMode = TrackProcessingMode.PROCESS_LIBRARY_TRANSFORM_CONFIGURATION;
 
 				// Setup the files to load and save Track Mappings from and to
-				string filename = FileUtil.getFilenameFromPath(config.SourceLibrary);
-				filename = FileUtil.removeExtension(filename);
 
 				strTrackMappingDataFile = config.Transformation.TrackMappingDataFile;
 				strTracksWithoutEquivalentDataFile = config.Transformation.NonMappedTracksDataFile;
