@@ -1235,6 +1235,8 @@ namespace iTunesLibraryManager {
 			}
 			
 			notifyIcon1.Dispose();
+			// The configurations were saved above, so closing doesn't ask again.
+			saveSettingsOnExit = false;
 			this.Close();
 			this.Dispose();
 		}
@@ -1284,6 +1286,9 @@ namespace iTunesLibraryManager {
 					Config.getInstance().getLibraryTransformConfigurations().delete(ltc);
 					configs.delete(ltc);
 					Config.saveConfigFile();
+					// Under Mono, removing the last tab while a control on it has the focus throws, so
+					// the focus is moved to the tab control first.
+					tabConfigurations.Focus();
 					tabConfigurations.TabPages.Remove(tabPage);
 				}
 			}
