@@ -1022,6 +1022,9 @@ namespace iTunesLibraryManager {
 				// start time, so a later close can still find changed libraries.
 				lastITunesStartTime = DateTime.Now;
 				lastITunesStartTimeSet = true;
+				// Recorded as running, so the first check doesn't report the start again, through
+				// Invoke, before the window exists.
+				iTunesRunning = true;
 			}
 			else 
 			{
