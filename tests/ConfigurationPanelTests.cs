@@ -120,5 +120,64 @@ namespace iTunesLibraryManager.Tests
 			Assert.Equal(before, File.ReadAllBytes("config.xml"));
 			main.Dispose();
 		}
+
+		static void ClickMenuItem(iTunesLibraryManager main, string name)
+		{
+			((ToolStripMenuItem)typeof(iTunesLibraryManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).PerformClick();
+		}
+
+		[Fact]
+		public void SavingOneConfigurationKeepsAnotherAsItWasLastSaved()
+		{
+			LibraryTransformConfiguration mine;
+			iTunesLibraryManager main = StartWithOneConfiguration(out mine);
+			ClickMenuItem(main, "mainMenuAddNewITunesLibraryMenuItem");
+			LibraryTransformConfiguration added = (LibraryTransformConfiguration)Config.getInstance().getLibraryTransformConfigurations().getEditableConfigurations()[1];
+			Find<TextBox>(added.LibraryTransformConfigurationPanel, "tbDescription").Text = "Car Library";
+			Find<TextBox>(added.LibraryTransformConfigurationPanel, "tbSourceLibrary").Text = mine.SourceLibrary;
+			Find<TextBox>(added.LibraryTransformConfigurationPanel, "tbDestinationLibrary").Text = Path.GetFullPath("Car.xml");
+			Assert.Null(ClickSave(main));
+			Find<TextBox>(added.LibraryTransformConfigurationPanel, "tbDescription").Text = "Car Library 2";
+
+			((TabControl)main.Controls.Find("tabConfigurations", true)[0]).SelectedIndex = 0;
+			Find<TextBox>(mine.LibraryTransformConfigurationPanel, "tbDescription").Text = "Mine 2";
+			Assert.Null(ClickSave(main));
+
+			XmlDocument saved = new XmlDocument();
+			saved.Load("config.xml");
+			XmlNodeList descriptions = saved.SelectNodes("//LibraryTransformConfiguration/Description");
+			Assert.Equal(new[] { "Mine 2", "Car Library" }, new[] { descriptions[0].InnerText, descriptions[1].InnerText });
+			Assert.Equal(2, descriptions.Count);
+			main.Dispose();
+		}
+
+		[Fact]
+		public void SavingSettingsThatTurnTheTrayOnKeepsOneTabPerConfiguration()
+		{
+			LibraryTransformConfiguration config;
+			iTunesLibraryManager main = StartWithOneConfiguration(out config);
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f is ApplicationSettingsForm)
+					{
+						Find<CheckBox>(f, "cbMinimizeToSystemTray").Checked = true;
+						Find<Button>(f, "btnSaveSettings").PerformClick();
+						return;
+					}
+				}
+			};
+			answer.Start();
+			ClickMenuItem(main, "mainMenuSettingsMenuItem");
+			answer.Stop();
+			Application.DoEvents();
+
+			Assert.True(ApplicationSettings.getInstance().MinimizeToSystemTray);
+			Assert.Equal(1, ((TabControl)main.Controls.Find("tabConfigurations", true)[0]).TabCount);
+			main.Dispose();
+		}
 	}
 }

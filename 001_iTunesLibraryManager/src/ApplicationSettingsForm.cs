@@ -51,7 +51,7 @@ namespace iTunesLibraryManager
             // 
             this.notifyIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon.Icon")));
             this.notifyIcon.Text = "iTunesLibraryManager";
-            this.notifyIcon.Visible = true;
+            this.notifyIcon.Visible = false;
             // 
             // panelBottom
             // 

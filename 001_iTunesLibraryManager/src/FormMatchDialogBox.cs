@@ -17,7 +17,7 @@ namespace iTunesLibraryManager
         /// </summary>
         private static FormMatchDialogBox newDialogBox;
         /// <summary>
-        /// Outlives the disposed form, so ShowBox can still read it after ShowDialog returns.
+        /// Outlives the closed form, so ShowBox can still read it after ShowDialog returns.
         /// </summary>
         private static FormMatchDialogBoxResult result;
 
@@ -230,30 +230,30 @@ namespace iTunesLibraryManager
         private void btnMatchRename_Click(object sender, EventArgs e)
         {
             result = FormMatchDialogBoxResult.MATCH_AND_RENAME;
-            // Disposing ends the modal loop, so ShowDialog returns and ShowBox reads the result
+            // Closing ends the modal loop, so ShowDialog returns and ShowBox reads the result
             // set just above.
-            newDialogBox.Dispose();
+            newDialogBox.Close();
         }
 
         // Button for Match and Rename Entire Album
         private void btnMatchRenameAlbum_Click(object sender, EventArgs e)
         {
             result = FormMatchDialogBoxResult.MATCH_AND_RENAME_ENTIRE_ALBUM;
-            newDialogBox.Dispose();
+            newDialogBox.Close();
         }
 
         // Button for Match but Do Not Rename
         private void btnMatchNoRename_Click(object sender, EventArgs e)
         {
             result = FormMatchDialogBoxResult.MATCH_BUT_DO_NOT_RENAME;
-            newDialogBox.Dispose();
+            newDialogBox.Close();
         }
 
         // Button for No Match
         private void btnNoMatch_Click(object sender, EventArgs e)
         {
             result = FormMatchDialogBoxResult.NO_MATCH;
-            newDialogBox.Dispose();
+            newDialogBox.Close();
         }
         #endregion
 

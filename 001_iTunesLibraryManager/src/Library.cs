@@ -286,10 +286,11 @@ namespace iTunesLibraryManager
 			String strTrackMappingDataFile = null;
 			String strTracksWithoutEquivalentDataFile = null;
 
+			// Tracks are visited for clearing with or without a transformation.
+			trackProcessingMode = TrackProcessingMode.PROCESS_LIBRARY_TRANSFORM_CONFIGURATION;
+
 			if (config.Transformation != null)
 			{
-				trackProcessingMode = TrackProcessingMode.PROCESS_LIBRARY_TRANSFORM_CONFIGURATION;
-
 				// Setup the files to load and save Track Mappings from and to
 
 				strTrackMappingDataFile = config.Transformation.TrackMappingDataFile;
@@ -321,7 +322,7 @@ namespace iTunesLibraryManager
 			if (blnProcessingStopped)
 				return;
 
-			if (trackProcessingMode == TrackProcessingMode.PROCESS_LIBRARY_TRANSFORM_CONFIGURATION)
+			if (config.Transformation != null)
 			{
 				updateProgressMessage("Saving track mapping data");
 				tmdToSave.saveAs(strTrackMappingDataFile);
@@ -1077,6 +1078,10 @@ namespace iTunesLibraryManager
 					}
 				}
 			}
+
+			// Without a transformation the location and the file's attributes stay as they are.
+			if (config.Transformation == null)
+				return;
 
 			// Now transform any tracks
 			{

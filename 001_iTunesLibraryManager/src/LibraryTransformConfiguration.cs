@@ -465,6 +465,8 @@ namespace iTunesLibraryManager
 
             this.Saved = true;
             this.blnNew = false;
+            // The saved state is what config.xml keeps for this configuration until its next save.
+            this.persistedCopy = (LibraryTransformConfiguration) this.Clone();
 
             this.OnSavedStatusChanged();
         }

@@ -44,7 +44,10 @@ namespace iTunesLibraryManager
             // first do some checks...
             System.IO.FileInfo objPrimaryLibraryFile = getAndCheckSourceLibraryFile();
             if (objPrimaryLibraryFile == null)
+            {
+                this.threadFinished();
                 return;
+            }
 
             Library lib = null;
             try
@@ -82,6 +85,8 @@ namespace iTunesLibraryManager
             // already been shown.
             if (lib != null)
                 lib.getPlayListTree(this.config);
+            else
+                this.threadFinished();
 
         }
 
@@ -98,8 +103,11 @@ namespace iTunesLibraryManager
             String strOutputXMLFile = process2();
 
             if (strOutputXMLFile == null)
+            {
                 // exit
+                this.threadFinished();
                 return;
+            }
 
             // update WELRATRA indexer
             if (ApplicationSettings.getInstance().WelratraEnabled && this.config.AutoStartWelratraIndexer) {
@@ -187,6 +195,11 @@ namespace iTunesLibraryManager
 
         private void threadFinished()
         {
+            // After a stop request the form restores its controls itself, and on exit it may be
+            // closing, so it is not called then.
+            if (this.eventStop.WaitOne(0))
+                return;
+
             // The engine runs off the UI thread, so the finished callback is marshalled to the
             // form's thread. Invoke blocks until that delegate returns.
             this.mainForm.Invoke(this.mainForm.m_DelegateProcessThreadFinished);

@@ -68,7 +68,8 @@ namespace iTunesLibraryManager
             m_DelegateUpdateProgressBar = new DelegateUpdateProgressBar(this.delegateUpdateProgressBarMethod);
             m_DelegateThreadFinished = new DelegateThreadFinished(this.delegateThreadFinishedMethod);
 
-            panelButtons.Width = 793;
+            // Sized from the buttons, which the form's font scaling may have moved.
+            panelButtons.Width = btnSave.Right + btnSave.Margin.Right;
             panelButtons.Visible = true;
 
             // the thread event objects

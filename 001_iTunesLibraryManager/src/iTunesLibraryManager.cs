@@ -495,6 +495,10 @@ namespace iTunesLibraryManager {
 		/// </summary>
 		private void iTunesLibraryManager_Load(object sender, System.EventArgs e) 
 		{
+			// Under Mono a new window handle, as a change of ShowInTaskbar makes, raises Load
+			// again; the start-up runs once.
+			if (!this.startingUp) { return; }
+
 			this.Text = Application.ProductName;
 
 			this.loadConfig();
@@ -780,7 +784,7 @@ namespace iTunesLibraryManager {
 
 		/// <summary>
 		/// Only a saved configuration is processed. The engine gets loadedLibrary as left by the
-		/// last playlist retrieval, which is null if none has run.
+		/// last playlist retrieval, which is null if none has run since the last process run.
 		/// </summary>
 		private void processConfig(LibraryTransformConfiguration config)
 		{
@@ -815,6 +819,8 @@ namespace iTunesLibraryManager {
 		private void ProcessWorkerThreadFunction()
 		{
 			LibraryTransformEngine engine = new LibraryTransformEngine(this.configToProcess, this.loadedLibrary, m_EventStopProcessLibraryTranformConfigurationThread, m_EventProcessLibraryTranformConfigurationThreadStopped, this);
+			// The run changes the loaded library in place, so it serves this run only.
+			this.loadedLibrary = null;
 			engine.RunTransformation();
 		}
 
@@ -1221,7 +1227,7 @@ namespace iTunesLibraryManager {
 			}
 			frm.ShowDialog();
 
-			notifyIcon1.Dispose();
+			notifyIcon1.Visible = appSettings.MinimizeToSystemTray;
 			this.ShowInTaskbar = !appSettings.MinimizeToSystemTray;
 		}
 
@@ -1313,6 +1319,9 @@ namespace iTunesLibraryManager {
 			if (disposing && components != null)
 			{
 				components.Dispose();
+				// Mono's NotifyIcon doesn't join the container it is given, and a tray icon left to
+				// its finalizer fails once the window's thread has gone.
+				notifyIcon1.Dispose();
 			}
 			base.Dispose(disposing);
 		}
