@@ -72,7 +72,7 @@ namespace iTunesLibraryManager.Tests
 		}
 
 		[Fact]
-		public void UnknownCommandAnswersErrorAndACallerWithoutAZoneGetsOkWithoutTitle()
+		public void UnknownCommandAnswersErrorAndACallerWithoutAZoneGetsOkWithAnEmptyTitle()
 		{
 			Server server = StartServer();
 			try
@@ -82,7 +82,7 @@ namespace iTunesLibraryManager.Tests
 
 				byte[] body = Get("127.0.0.2", "/test", out head);
 				Assert.StartsWith("HTTP/1.1 200 OK\r\n", head);
-				Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "Sounds", "OK.mp3")), body);
+				AssertSoundWithTitle(body, "OK", "StreamTitle='';");
 			}
 			finally
 			{

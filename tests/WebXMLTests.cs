@@ -39,6 +39,18 @@ namespace iTunesLibraryManager.Tests
 		}
 
 		[Fact]
+		public void PageWhoseUtilNodesGetsAnEmptyStringWritesAnEmptyList()
+		{
+			string dir = WriteStylesheet("empty.xsl",
+				"<xsl:template match=\"/\"><ul><xsl:for-each select=\"util:getNodes(string(items))/list/item\"><li/></xsl:for-each></ul></xsl:template>");
+			StringWriter output = new StringWriter();
+			XmlSession.Begin(output);
+			XmlSession.LocalPath = dir;
+			XmlSession.Write(new XmlDoc("<items/>"), "empty.xsl");
+			Assert.Equal("<ul></ul>", output.ToString().Replace("\r\n", "").Trim());
+		}
+
+		[Fact]
 		public void FailingStylesheetWritesErrorIntoThePage()
 		{
 			string dir = WriteStylesheet("bad.xsl",

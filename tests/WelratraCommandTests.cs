@@ -37,6 +37,7 @@ namespace iTunesLibraryManager.Tests
 			Assert.False(zone.Mute);
 			Assert.Equal(2, zone.Volume);
 			Assert.Equal("Silence", now.Sound);
+			Assert.True(zone.Shuffle); // its queue was replaced with its saved queue Wake, shuffled
 
 			WakeCommand later = (WakeCommand)ZoneCommand.New(zone, "/wake", "+30,9");
 			ZoneCommand.Queue.Remove(later);

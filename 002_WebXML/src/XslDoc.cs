@@ -12,14 +12,15 @@ namespace WebXML
 	public class XslDoc
 	{
 		private string _path;
-		private XslCompiledTransform _transform;
+		// XslTransform, not XslCompiledTransform, which rejects the null Util.getNodes returns.
+		private XslTransform _transform;
 
 		public XslDoc(string path){
 			_path = path;
 		}
 		public void TransformToWriter(TextWriter output,XmlDoc doc,XsltArgumentList arguments){
 			if (_transform == null){
-				XslCompiledTransform transform = new XslCompiledTransform();
+				XslTransform transform = new XslTransform();
 				transform.Load(_path);
 				_transform = transform;
 			}

@@ -1,7 +1,8 @@
 // Stand-in for the outside Welratra zone-player library. A player is a device on the network;
 // this one keeps its state in memory and writes each action it would take to the console. The
 // players come from WelratraZones.txt beside the program: one line a zone, its name, its IP
-// address and the durations of the tracks in its queue, separated by commas.
+// address and the durations of the tracks in its queue, separated by commas. A field starting
+// "SQ:", such as SQ:Wake, names a saved queue the zone holds, with the tracks the line lists.
 using System;
 using System.Collections;
 using System.IO;
@@ -21,6 +22,8 @@ namespace Welratra
         internal string Address;
         internal string Playing = "stopped";
         ArrayList queue = new ArrayList();
+        ArrayList savedQueues = new ArrayList();
+        ArrayList savedTracks;
         Hashtable commands = new Hashtable();
         string status;
         int volume;
@@ -44,10 +47,16 @@ namespace Welratra
                 zone.Address = parts[1];
                 for (int i = 2; i < parts.Length; i++)
                 {
+                    if (parts[i].StartsWith("SQ:"))
+                    {
+                        zone.savedQueues.Add(parts[i]);
+                        continue;
+                    }
                     Track track = new Track();
                     track.Duration = parts[i];
                     zone.queue.Add(track);
                 }
+                zone.savedTracks = new ArrayList(zone.queue);
                 Zones.Add(zone);
                 found.Add(zone);
             }
@@ -173,12 +182,12 @@ namespace Welratra
 
         public Folder FindFolder(string parentId, string title)
         {
-            // The stand-in's players hold no saved queues.
-            return null;
+            return savedQueues.Contains(parentId + title) ? new Folder(parentId + title) : null;
         }
 
         public void AddSavedPlaylistToQueue(string id, int position)
         {
+            if (savedQueues.Contains(id)) queue.InsertRange(position, savedTracks);
             Say("saved queue " + id + " added to the queue at " + position);
         }
     }

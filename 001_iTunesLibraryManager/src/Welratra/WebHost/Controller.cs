@@ -75,6 +75,8 @@ namespace iTunesLibraryManager.Welratra.WebHost
                 SendResponseHeader("Icy-Name", "ZoneCommander Response");
                 SendResponseHeader("Icy-MetaInt", interval.ToString());
                 FlushResponse();
+                // Every block must carry its length byte, so no message is sent as an empty title.
+                if (message == null) message = "";
             }
             else
             {
