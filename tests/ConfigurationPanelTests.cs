@@ -139,7 +139,7 @@ namespace iTunesLibraryManager.Tests
 			Assert.Null(ClickSave(main));
 			Find<TextBox>(added.LibraryTransformConfigurationPanel, "tbDescription").Text = "Car Library 2";
 
-			((TabControl)main.Controls.Find("tabConfigurations", true)[0]).SelectedIndex = 0;
+			Find<TabControl>(main, "tabConfigurations").SelectedIndex = 0;
 			Find<TextBox>(mine.LibraryTransformConfigurationPanel, "tbDescription").Text = "Mine 2";
 			Assert.Null(ClickSave(main));
 
@@ -176,7 +176,7 @@ namespace iTunesLibraryManager.Tests
 			Application.DoEvents();
 
 			Assert.True(ApplicationSettings.getInstance().MinimizeToSystemTray);
-			Assert.Equal(1, ((TabControl)main.Controls.Find("tabConfigurations", true)[0]).TabCount);
+			Assert.Equal(1, Find<TabControl>(main, "tabConfigurations").TabCount);
 			main.Dispose();
 		}
 	}

@@ -75,7 +75,7 @@ namespace iTunesLibraryManager.Welratra.WebHost
                 SendResponseHeader("Icy-Name", "ZoneCommander Response");
                 SendResponseHeader("Icy-MetaInt", interval.ToString());
                 FlushResponse();
-                // Every block must carry its length byte, so no message is sent as an empty title.
+                // Every block must carry its length byte, so a missing message is sent as an empty title.
                 if (message == null) message = "";
             }
             else
