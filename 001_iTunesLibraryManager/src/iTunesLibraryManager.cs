@@ -23,6 +23,10 @@ namespace iTunesLibraryManager {
 
 		private bool startingUp;
 		/// <summary>
+		/// Set while Show() brings the hidden form back: Mono raises Resize still Minimized, which must not hide it again.
+		/// </summary>
+		private bool restoringFromTray = false;
+		/// <summary>
 		/// Static because Start() is static.
 		/// </summary>
 		private static Server server;
@@ -934,7 +938,7 @@ namespace iTunesLibraryManager {
 		/// selects "is running" over "is continuing to run".
 		/// </summary>
 		private void iTunesLibraryManager_Resize(object sender, System.EventArgs e) {
-			if (this.WindowState == FormWindowState.Minimized) 
+			if (this.WindowState == FormWindowState.Minimized && !restoringFromTray) 
 			{
 				if (appSettings.MinimizeToSystemTray) 
 				{
@@ -1111,8 +1115,10 @@ namespace iTunesLibraryManager {
 				// We might still have unsaved changes if we run and process the first one.
 				if (Config.getInstance().hasUnsavedChanges()) 
 				{
+					restoringFromTray = true;
 					this.Show();
 					this.WindowState = FormWindowState.Normal;
+					restoringFromTray = false;
 					MessageBox.Show("iTunes has been closed but there are unsaved changes.  Please save changes and then click process when ready", 
 						Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -1156,8 +1162,10 @@ namespace iTunesLibraryManager {
 					return;
 				}
 				
+				restoringFromTray = true;
 				this.Show();
 				this.WindowState = FormWindowState.Normal;
+				restoringFromTray = false;
 
 				//Need to select the tab with the config in.
 				TabPage tabPage = config.TabPage;
@@ -1199,8 +1207,10 @@ namespace iTunesLibraryManager {
 
 		private void notifyIcon1_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e) {
 			if (e.Button == System.Windows.Forms.MouseButtons.Left) {
+				restoringFromTray = true;
 				this.Show();
 				this.WindowState = FormWindowState.Normal;
+				restoringFromTray = false;
 				this.Refresh();
 			}
 		}
