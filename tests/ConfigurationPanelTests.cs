@@ -177,6 +177,8 @@ namespace iTunesLibraryManager.Tests
 
 			Assert.True(ApplicationSettings.getInstance().MinimizeToSystemTray);
 			Assert.Equal(1, Find<TabControl>(main, "tabConfigurations").TabCount);
+			NotifyIcon tray = (NotifyIcon)typeof(iTunesLibraryManager).GetField("notifyIcon1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+			Assert.True(tray.Visible);
 			main.Dispose();
 		}
 	}

@@ -72,6 +72,22 @@ namespace iTunesLibraryManager.Tests
 		}
 
 		[Fact]
+		public void ASoundThatIsOpenForReadingElsewhereIsStillSent()
+		{
+			Server server = StartServer();
+			try
+			{
+				string head;
+				using (File.Open(Path.Combine(folder, "Sounds", "Hello.mp3"), FileMode.Open, FileAccess.Read, FileShare.Read))
+					AssertSoundWithTitle(Get("127.0.0.1", "/test", out head), "Hello", "StreamTitle='Hello';");
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+
+		[Fact]
 		public void UnknownCommandAnswersErrorAndACallerWithoutAZoneGetsOkWithAnEmptyTitle()
 		{
 			Server server = StartServer();

@@ -83,5 +83,33 @@ namespace iTunesLibraryManager.Tests
 			XmlSession.Write(new XmlDoc("<a/>"), "link.xsl");
 			Assert.Equal("it%27s+a+b", body.ToString().Trim());
 		}
+
+		static StringWriter BeginRequest(string query)
+		{
+			HttpRequest request = new HttpRequest("page", "http://localhost/page?" + query, query);
+			StringWriter body = new StringWriter();
+			HttpResponse response = new HttpResponse(body);
+			WebSession.Begin(new HttpContext(request, response).Server, request, response);
+			return body;
+		}
+
+		[Fact]
+		public void RequestsOnTwoThreadsKeepTheirOwnArgumentsAndResponses()
+		{
+			StringWriter mine = BeginRequest("name=mine");
+			StringWriter other = null;
+			System.Threading.Thread thread = new System.Threading.Thread(delegate()
+			{
+				other = BeginRequest("name=other");
+				WebSession.Write("other");
+			});
+			thread.Start();
+			thread.Join();
+
+			Assert.Equal("mine", WebSession.GetArgument("name"));
+			WebSession.Write("mine");
+			Assert.Equal("mine", mine.ToString());
+			Assert.Equal("other", other.ToString());
+		}
 	}
 }

@@ -63,5 +63,17 @@ namespace iTunesLibraryManager.Tests
 			Assert.Equal("Sleep15", second.Sound);
 			Assert.False(first.HasExecuted);
 		}
+
+		[Fact]
+		public void ASleepOfAnHourOrMoreKeepsItsHours()
+		{
+			SleepCommand._Sleeper.Clear();
+			SleepCommand sleep = (SleepCommand)ZoneCommand.New(Zone(), "/sleep", "+75");
+			ZoneCommand.Queue.Remove(sleep);
+			SleepCommand._Sleeper.Clear();
+
+			Assert.Equal(TimeSpan.FromMinutes(75), sleep.When - sleep.CreateTime);
+			Assert.Equal("OK", sleep.Sound);
+		}
 	}
 }

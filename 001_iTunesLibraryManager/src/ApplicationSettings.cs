@@ -34,9 +34,15 @@ namespace iTunesLibraryManager
             if (instance == null)
             {
                 StreamReader reader = new StreamReader("AppSettings.xml");
-                xSerializer = new XmlSerializer(typeof(ApplicationSettings));
-                instance = (ApplicationSettings)xSerializer.Deserialize(reader);
-                reader.Close();
+                try
+                {
+                    xSerializer = new XmlSerializer(typeof(ApplicationSettings));
+                    instance = (ApplicationSettings)xSerializer.Deserialize(reader);
+                }
+                finally
+                {
+                    reader.Close();
+                }
             }
 
             return instance;

@@ -47,9 +47,15 @@ namespace iTunesLibraryManager
             if (instance == null)
             {
                 StreamReader reader = new StreamReader("config.xml");
-                xSerializer = new XmlSerializer(typeof(Config));
-                instance = (Config) xSerializer.Deserialize(reader);
-                reader.Close();
+                try
+                {
+                    xSerializer = new XmlSerializer(typeof(Config));
+                    instance = (Config) xSerializer.Deserialize(reader);
+                }
+                finally
+                {
+                    reader.Close();
+                }
             }
             instance.getMediaTypes();
             instance.getLibraryTransformConfigurations();

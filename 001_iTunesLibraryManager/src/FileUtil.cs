@@ -11,7 +11,7 @@ namespace iTunesLibraryManager
 		/// </summary>
 		public static bool IsValidAbsoluteFilePath(string path)
 		{
-			string regExpressionIsValidPath = "^(([a-zA-Z]\\:)|(\\\\))(\\\\{1}|((\\\\{1})[^\\\\]([^/:*?<>\"|]*))+)$";
+			string regExpressionIsValidPath = "^(([a-zA-Z]\\:)|(\\\\))(\\\\{1}|((\\\\{1})[^\\\\/:*?<>\"|]([^/:*?<>\"|]*))+)$";
 
 			Regex regEx = new Regex(regExpressionIsValidPath, RegexOptions.IgnoreCase | RegexOptions.Compiled);
 

@@ -127,6 +127,8 @@ namespace iTunesLibraryManager
             newDialogBox.Size = minSize;
 
             newDialogBox.ShowDialog();
+            // A closed modal form is only hidden, so it is disposed here whichever way it closed.
+            newDialogBox.Dispose();
 
             return result;
         }
@@ -135,7 +137,7 @@ namespace iTunesLibraryManager
         {
             // The label wraps at the panel width; height is capped at 800 here and at 300 for the
             // file and album labels.
-            Size maxSize = new Size(panelForLabelHeader.Width, 800);
+            Size maxSize = new Size(panelDescription.Width, 800);
 
             Size preferredSize = labelHeader.GetPreferredSize(maxSize);
 

@@ -167,9 +167,15 @@ namespace iTunesLibraryManager
 			Encoding NewEncoder = Encoding.UTF8;
 
 			XmlTextWriter writer = new XmlTextWriter(strOutputFilename, NewEncoder);
-			writer.Formatting = Formatting.Indented;
-			document.WriteTo(writer);
-			writer.Close();
+			try
+			{
+				writer.Formatting = Formatting.Indented;
+				document.WriteTo(writer);
+			}
+			finally
+			{
+				writer.Close();
+			}
 
 			if (displaySuccesMsg)
 			{
@@ -341,7 +347,8 @@ namespace iTunesLibraryManager
 
 			process();
 
-			if (form != null && form is LibraryAnalyser)
+			// Statistics of a stopped run are partial, so they are not reported.
+			if (form != null && form is LibraryAnalyser && !blnProcessingStopped)
 			{
 				LibraryAnalyser lib = (LibraryAnalyser)form;
 				try
@@ -383,7 +390,8 @@ namespace iTunesLibraryManager
 				if (blnProcessingStopped)
 					return;
 				
-				if (node.Name == "plist")
+				// The DOCTYPE node is also named plist; the element holds the top-level dict.
+				if (node.Name == "plist" && node.NodeType == XmlNodeType.Element)
 				{
 					processPlist(document, node);
 					break;
@@ -392,15 +400,13 @@ namespace iTunesLibraryManager
 		}
 
 		/// <summary>
-		/// The top-level dict is looked for among the children of the node that follows the plist
-		/// node passed in, and only the first dict found is processed.
+		/// The top-level dict is looked for among the children of the plist element passed in, and
+		/// only the first dict found is processed.
 		/// </summary>
 		private void processPlist(XmlDocument document, XmlNode plNode)
 		{
-			XmlNode dictNode = plNode.NextSibling;
-			
 			// Lets loop through all the child nodes of the plist node
-			foreach (XmlNode node in dictNode.ChildNodes)
+			foreach (XmlNode node in plNode.ChildNodes)
 			{
 				if (blnProcessingStopped)
 					return;

@@ -116,6 +116,10 @@ namespace iTunesLibraryManager
 			else if(btnStandardAnalysis.Text.Equals("Stop Analysing"))
 			{
 				stopAnalysing();
+				// A stopped run reports no statistics, so the caption and progress are reset here.
+				btnStandardAnalysis.Text = "Analyse";
+				progressMessageLabel.Visible = false;
+				progressBar.Visible = false;
 			}
 		}
 		
@@ -483,6 +487,7 @@ namespace iTunesLibraryManager
 			{
 				string fullName = fi.FullName;
 				string ext = FileUtil.getExtension(fullName);
+				if(ext==null) { ext=""; }
 				ext = ext.ToLower();
 				// A file counts as listed only if its full path matches a key exactly. Hashtable's
 				// default comparison is case-sensitive, so a path that differs only in letter case

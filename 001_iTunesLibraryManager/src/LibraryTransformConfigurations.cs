@@ -61,11 +61,12 @@ namespace iTunesLibraryManager {
 
         public int getMaximumNewConfigurationNumber() {
             int newConfigurationNum = -1;
-            if (this.persistedConfigurationsField != null) {
+            // The editable configurations include new ones not saved yet.
+            if (this.editableConfigurations != null) {
                 int pos, start, end;
                 string restOfName;
                 int num;
-                foreach (LibraryTransformConfiguration ltc in this.persistedConfigurationsField) {
+                foreach (LibraryTransformConfiguration ltc in this.editableConfigurations) {
                     pos = ltc.Description.IndexOf(Constants.NEW_LIBRARY_TRANSFORM_CONFIGURATION_DESCRIPTION);
                     if (pos == 0) {
                         start = Constants.NEW_LIBRARY_TRANSFORM_CONFIGURATION_DESCRIPTION.Length;

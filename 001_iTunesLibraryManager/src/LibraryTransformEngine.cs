@@ -61,6 +61,7 @@ namespace iTunesLibraryManager
             }
             catch (System.Net.WebException webEx)
             {
+                lib = null;
                 MessageBox.Show(
                                   "Unable to read source iTunes xml file." + Environment.NewLine +
                                   Environment.NewLine + webEx.Message + Environment.NewLine + Environment.NewLine +
@@ -72,6 +73,7 @@ namespace iTunesLibraryManager
             }
             catch (Exception objError)
             {
+                lib = null;
                 MessageBox.Show(
                                "Unable to read source iTunes xml file." + Environment.NewLine + Environment.NewLine +
                                objError.Message,
@@ -81,8 +83,8 @@ namespace iTunesLibraryManager
                                );
             }
 
-            // lib stays null when loading threw. The tree is then skipped because the error has
-            // already been shown.
+            // lib is set back to null when loading threw, so a partly loaded library is never
+            // used. The tree is then skipped because the error has already been shown.
             if (lib != null)
                 lib.getPlayListTree(this.config);
             else
@@ -266,6 +268,7 @@ namespace iTunesLibraryManager
                     }
                     catch (System.Net.WebException webEx)
                     {
+                        lib = null;
                         MessageBox.Show(
                             "Unable to read source iTunes xml file." 
                                 + Environment.NewLine + Environment.NewLine 
@@ -279,6 +282,7 @@ namespace iTunesLibraryManager
                     }
                     catch (Exception objError)
                     {
+                        lib = null;
                         MessageBox.Show(
                             "Unable to read source iTunes xml file." 
                                 + Environment.NewLine 

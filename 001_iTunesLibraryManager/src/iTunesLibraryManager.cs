@@ -235,7 +235,9 @@ namespace iTunesLibraryManager {
         private void OnZoneAdded(global::Welratra.ZonePlayer zone)
         {
             global::iTunesLibraryManager.Welratra.WelratraIndexer.zones.Add(zone);
-            this.Invoke(this.m_DelegateWelratraZonesDetected, global::iTunesLibraryManager.Welratra.WelratraIndexer.zones.Count);
+            // Before the window exists Invoke throws; Load shows the zones found until then.
+            if (this.IsHandleCreated)
+                this.Invoke(this.m_DelegateWelratraZonesDetected, global::iTunesLibraryManager.Welratra.WelratraIndexer.zones.Count);
         }
 
         void OnZoneRemoved(global::Welratra.ZonePlayer zone)
@@ -505,6 +507,9 @@ namespace iTunesLibraryManager {
 
 			this.Text = Application.ProductName;
 
+			if (global::iTunesLibraryManager.Welratra.WelratraIndexer.zones.Count > 0)
+				this.welratraZonesDetected(global::iTunesLibraryManager.Welratra.WelratraIndexer.zones.Count);
+
 			this.loadConfig();
 
 			//Application Delegate Setup
@@ -770,8 +775,9 @@ namespace iTunesLibraryManager {
 			LibraryTransformConfiguration config = this.getDisplayedConfiguration();
 
 			bool blnChoosePlaylistsUponProcessing = false;
-			// Choosing on process applies only in CHOOSE_PLAYLISTS mode.
-			if (config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.CHOOSE_PLAYLISTS)
+			// Choosing on process applies only in CHOOSE_PLAYLISTS mode. With no tab there is no
+			// configuration, and processConfig ignores it.
+			if (config != null && config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.CHOOSE_PLAYLISTS)
 			{
 				blnChoosePlaylistsUponProcessing = config.ChoosePlaylistsUponProcessing;
 			}
@@ -1106,7 +1112,8 @@ namespace iTunesLibraryManager {
 				//Handle the situation where iTunes is shut because of a transform therefore the iTunes library file will have changed during the process.
 				if (this.m_ProcessLibraryTranformConfigurationThread != null)
 				{
-					if (this.m_ProcessLibraryTranformConfigurationThread.ThreadState == System.Threading.ThreadState.Running)
+					// The worker may be waiting, e.g. in Invoke or a message box, and is still running.
+					if (this.m_ProcessLibraryTranformConfigurationThread.IsAlive)
 					{
 						return;
 					}
@@ -1189,7 +1196,7 @@ namespace iTunesLibraryManager {
 					msg = msg + Environment.NewLine;
 					msg = msg + "Source Library: " + config.SourceLibrary;
 					msg = msg + Environment.NewLine;
-					msg = msg + "Source Library Modification Time: " + f.LastWriteTime.ToString("dd/MM/yyyy hh:mm:ss");
+					msg = msg + "Source Library Modification Time: " + f.LastWriteTime.ToString("dd/MM/yyyy HH:mm:ss");
 					msg = msg + Environment.NewLine + Environment.NewLine;
 					msg = msg + "Do you wish to process this Library?";
 

@@ -7,9 +7,10 @@ namespace WebXML
 {
 	public class WebSession : XmlSession
 	{
-		public static System.Web.HttpServerUtility Server;
-		public static System.Web.HttpRequest Request;
-		public static System.Web.HttpResponse Response;
+		// Each request is handled on its own thread, so each thread keeps its own request.
+		[ThreadStatic] public static System.Web.HttpServerUtility Server;
+		[ThreadStatic] public static System.Web.HttpRequest Request;
+		[ThreadStatic] public static System.Web.HttpResponse Response;
 
 		protected WebSession()
 		{

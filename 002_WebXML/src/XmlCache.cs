@@ -1,12 +1,14 @@
 using System;
 using System.Web;
 using System.Web.Caching;
+using System.Collections;
 
 namespace WebXML
 {
 	public class XmlCache
 	{
-		public Cache  c = new Cache();
+		// A Cache made with new is never initialised; the application's own one, HttpRuntime.Cache, is.
+		public Cache  c = HttpRuntime.Cache;
 
 		/// <summary>
 		/// A null value removes the key, so the cache never holds null entries.
@@ -18,7 +20,11 @@ namespace WebXML
 				c[key] = value;
 		}
 		public void Clear(){
-			c = new Cache();
+			ArrayList keys = new ArrayList();
+			foreach (DictionaryEntry entry in c)
+				keys.Add(entry.Key);
+			foreach (string key in keys)
+				c.Remove(key);
 		}
 		public XmlCache(){
 		}

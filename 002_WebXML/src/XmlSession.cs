@@ -8,11 +8,12 @@ namespace WebXML
 {
 	public class XmlSession
 	{
-		public static TextWriter Output;
-		public static Hashtable _arguments;
-		public static string LocalPath;
-		public static XmlDoc _xmlOutput;
-		protected static XsltArgumentList XsltArguments;
+		// What Begin sets belongs to the page being written on this thread.
+		[ThreadStatic] public static TextWriter Output;
+		[ThreadStatic] public static Hashtable _arguments;
+		[ThreadStatic] public static string LocalPath;
+		[ThreadStatic] public static XmlDoc _xmlOutput;
+		[ThreadStatic] protected static XsltArgumentList XsltArguments;
 		public static XslDoc DefaultXsl = null;
 
 

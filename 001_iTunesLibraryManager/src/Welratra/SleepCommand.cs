@@ -30,11 +30,10 @@ namespace iTunesLibraryManager.Welratra
 
         {
 
-            // Only the Minutes component is used, so a span of 1h15m counts as 15 and picks
-            // Sleep15.
+            // The whole span in minutes is used, so a span of 1h15m counts as 75 and picks OK.
             TimeSpan sleep = dt.Subtract(this.CreateTime);
 
-            int min = sleep.Minutes;
+            int min = (int)sleep.TotalMinutes;
 
             if (min == 5)
 

@@ -97,7 +97,7 @@ namespace iTunesLibraryManager.Welratra.WebHost
 
                 try
                 {
-                    file = File.Open(soundName, FileMode.Open);
+                    file = File.Open(soundName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 }
                 catch (System.Exception)
                 {

@@ -50,6 +50,9 @@ namespace iTunesLibraryManager.Welratra.WebHost
                 IPAddress[] ipAddresses = Dns.GetHostEntry(strHostName).AddressList;
                 foreach (IPAddress ip in ipAddresses)
                 {
+                    // An IPv6 address is bracketed, as RootUrl follows it with the port.
+                    if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+                        return "[" + ip + "]";
                     return ip.ToString();
                 }
                 return null;
