@@ -42,5 +42,34 @@ namespace iTunesLibraryManager.Tests
 			Assert.Null(Field<object>(analyser, "standardAnalysisPanel"));
 			analyser.Dispose();
 		}
+
+		[Fact]
+		public void ALibraryThatFailsToLoadIsReportedAndTheNextAnalysisCanStart()
+		{
+			string library = Path.Combine(TestFolder.Enter(), "Library.xml");
+			File.WriteAllText(library, "<plist version=\"1.0\"><dict><key>Tracks</key><dict>");
+			LibraryAnalyser analyser = new LibraryAnalyser(library);
+			analyser.Show();
+			Button analyse = Field<Button>(analyser, "btnStandardAnalysis");
+			string reported = null;
+
+			analyse.PerformClick();
+			for (int i = 0; i < 300 && analyse.Text != "Analyse"; i++)
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f.GetType().Assembly != typeof(LibraryAnalyser).Assembly)
+					{
+						reported = f.Text;
+						f.Invoke(new MethodInvoker(f.Close));
+						break;
+					}
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+
+			Assert.NotNull(reported);
+			Assert.Equal("Analyse", analyse.Text);
+			analyser.Dispose();
+		}
 	}
 }

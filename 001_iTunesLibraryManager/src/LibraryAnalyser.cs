@@ -132,7 +132,25 @@ namespace iTunesLibraryManager
 			Library lib = new Library(f.FullName);
 			lib.setThreadVariables(m_EventStop, m_EventStopped,
 					this);
-			lib.load("Loading library xml file");
+			try
+			{
+				lib.load("Loading library xml file");
+			}
+			catch(Exception objError)
+			{
+				// A library that can't be read is reported, and the form is set back for another run.
+				MessageBox.Show("Unable to read iTunes xml file." + Environment.NewLine + Environment.NewLine + objError.Message,
+					Application.ProductName,
+					MessageBoxButtons.OK,
+					MessageBoxIcon.Error);
+				this.Invoke(new MethodInvoker(delegate
+				{
+					btnStandardAnalysis.Text = "Analyse";
+					progressMessageLabel.Visible = false;
+					progressBar.Visible = false;
+				}));
+				return;
+			}
 			
 			lib.getLibraryStatistics();
 		}
