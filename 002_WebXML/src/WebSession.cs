@@ -7,7 +7,7 @@ namespace WebXML
 {
 	public class WebSession : XmlSession
 	{
-		// Each request is handled on its own thread, so each thread keeps its own request.
+		// Requests handled at once on different threads each keep their own request and response.
 		[ThreadStatic] public static System.Web.HttpServerUtility Server;
 		[ThreadStatic] public static System.Web.HttpRequest Request;
 		[ThreadStatic] public static System.Web.HttpResponse Response;
