@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -10,11 +9,6 @@ namespace iTunesLibraryManager.Tests
 {
 	public class LibraryAnalyserTests
 	{
-		static T Field<T>(object form, string name)
-		{
-			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-		}
-
 		[Fact]
 		public void StoppingAnAnalysisShowsNoStatisticsAndLetsTheNextOneStart()
 		{
@@ -27,7 +21,7 @@ namespace iTunesLibraryManager.Tests
 				"</dict><key>Playlists</key><array/></dict></plist>");
 			LibraryAnalyser analyser = new LibraryAnalyser(library);
 			analyser.Show();
-			Button analyse = Field<Button>(analyser, "btnStandardAnalysis");
+			Button analyse = PlaylistDialogTests.Field<Button>(analyser, "btnStandardAnalysis");
 
 			analyse.PerformClick();
 			analyse.PerformClick();
@@ -38,8 +32,8 @@ namespace iTunesLibraryManager.Tests
 			}
 
 			Assert.Equal("Analyse", analyse.Text);
-			Assert.False(Field<ToolStripProgressBar>(analyser, "progressBar").Visible);
-			Assert.Null(Field<object>(analyser, "standardAnalysisPanel"));
+			Assert.False(PlaylistDialogTests.Field<ToolStripProgressBar>(analyser, "progressBar").Visible);
+			Assert.Null(PlaylistDialogTests.Field<object>(analyser, "standardAnalysisPanel"));
 			analyser.Dispose();
 		}
 
@@ -50,7 +44,7 @@ namespace iTunesLibraryManager.Tests
 			File.WriteAllText(library, "<plist version=\"1.0\"><dict><key>Tracks</key><dict>");
 			LibraryAnalyser analyser = new LibraryAnalyser(library);
 			analyser.Show();
-			Button analyse = Field<Button>(analyser, "btnStandardAnalysis");
+			Button analyse = PlaylistDialogTests.Field<Button>(analyser, "btnStandardAnalysis");
 			string reported = null;
 
 			analyse.PerformClick();

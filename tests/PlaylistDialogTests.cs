@@ -7,7 +7,7 @@ namespace iTunesLibraryManager.Tests
 {
 	public class PlaylistDialogTests
 	{
-		static T Field<T>(object form, string name)
+		internal static T Field<T>(object form, string name)
 		{
 			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}

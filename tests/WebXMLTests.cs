@@ -63,16 +63,21 @@ namespace iTunesLibraryManager.Tests
 			Assert.EndsWith("<BR/>", output.ToString());
 		}
 
+		static StringWriter BeginRequest(string query)
+		{
+			HttpRequest request = new HttpRequest("page", "http://localhost/page?" + query, query);
+			StringWriter body = new StringWriter();
+			HttpResponse response = new HttpResponse(body);
+			WebSession.Begin(new HttpContext(request, response).Server, request, response);
+			return body;
+		}
+
 		[Fact]
 		public void WebSessionReadsQueryArgumentsAndEncodesForAttributes()
 		{
 			string dir = WriteStylesheet("link.xsl",
 				"<xsl:template match=\"/\"><xsl:value-of select=\"util:encode(&quot;it's a b&quot;)\"/></xsl:template>");
-			HttpRequest request = new HttpRequest("page", "http://localhost/page?name=query&other=1&drop=x", "name=query&other=1&drop=x");
-			StringWriter body = new StringWriter();
-			HttpResponse response = new HttpResponse(body);
-			HttpContext context = new HttpContext(request, response);
-			WebSession.Begin(context.Server, request, response);
+			StringWriter body = BeginRequest("name=query&other=1&drop=x");
 			XmlSession.LocalPath = dir;
 			Assert.Equal("query", WebSession.GetArgument("name"));
 			Assert.Equal("1", WebSession.GetArgument("other", "d"));
@@ -82,15 +87,6 @@ namespace iTunesLibraryManager.Tests
 			Assert.Equal(2, XmlSession.Arguments.Count);
 			XmlSession.Write(new XmlDoc("<a/>"), "link.xsl");
 			Assert.Equal("it%27s+a+b", body.ToString().Trim());
-		}
-
-		static StringWriter BeginRequest(string query)
-		{
-			HttpRequest request = new HttpRequest("page", "http://localhost/page?" + query, query);
-			StringWriter body = new StringWriter();
-			HttpResponse response = new HttpResponse(body);
-			WebSession.Begin(new HttpContext(request, response).Server, request, response);
-			return body;
 		}
 
 		[Fact]
