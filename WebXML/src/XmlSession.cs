@@ -30,9 +30,9 @@ namespace WebXML
 		/// </summary>
 		public static void Flush(){
 			if (_xmlOutput != null){
-				XmlDoc writer = _xmlOutput;
+				XmlDoc doc = _xmlOutput;
 				_xmlOutput = null;
-				Write(writer);
+				Write(doc);
 			}
 		}
 		public static string GetArgument(string arg,string def){	

@@ -257,10 +257,10 @@ namespace iTunesLibraryManager
 
 			if (form != null && form is LibraryAnalyser)
 			{
-				LibraryAnalyser lib = (LibraryAnalyser)form;
+				LibraryAnalyser LA = (LibraryAnalyser)form;
 				try
 				{
-					lib.Invoke(lib.m_DelegateFilesInLibraryRetrieved, new object[] { filesInLibrary });
+					LA.Invoke(LA.m_DelegateFilesInLibraryRetrieved, new object[] { filesInLibrary });
 				}
 				catch (Exception e)
 				{
@@ -350,10 +350,10 @@ namespace iTunesLibraryManager
 			// Statistics of a stopped run are partial, so they are not reported.
 			if (form != null && form is LibraryAnalyser && !blnProcessingStopped)
 			{
-				LibraryAnalyser lib = (LibraryAnalyser)form;
+				LibraryAnalyser LA = (LibraryAnalyser)form;
 				try
 				{
-					lib.Invoke(lib.m_DelegateLibraryStatisticsRetreived, new object[] { stats });
+					LA.Invoke(LA.m_DelegateLibraryStatisticsRetreived, new object[] { stats });
 				}
 				catch (Exception e)
 				{
@@ -368,13 +368,13 @@ namespace iTunesLibraryManager
 		/// </summary>
 		private void addTrackParameter(XmlDocument document, XmlNode dictNodeToChange, ITunesAttribute attribute, string value)
 		{			
-			XmlElement he = document.CreateElement(null, "key", null);
-			he.InnerText = attribute.name;
-			dictNodeToChange.AppendChild(he);
+			XmlElement keyElement = document.CreateElement(null, "key", null);
+			keyElement.InnerText = attribute.name;
+			dictNodeToChange.AppendChild(keyElement);
 
-			XmlElement hzp = document.CreateElement(null, attribute.type, null);
-			hzp.InnerText = value;
-			dictNodeToChange.AppendChild(hzp);
+			XmlElement valueElement = document.CreateElement(null, attribute.type, null);
+			valueElement.InnerText = value;
+			dictNodeToChange.AppendChild(valueElement);
 		}
 
 		/// <summary>
@@ -437,7 +437,7 @@ namespace iTunesLibraryManager
 					}
 					else if (node.FirstChild != null && node.FirstChild.InnerText != null && node.FirstChild.InnerText.Equals("Playlists"))
 					{
-						section = LibrarySection.TRACKS;
+						section = LibrarySection.PLAYLISTS;
 					}
 				}
 				else if (node.Name.Equals("dict"))
@@ -449,7 +449,7 @@ namespace iTunesLibraryManager
 				}
 				else if (node.Name.Equals("array"))
 				{
-					if (section == LibrarySection.TRACKS)
+					if (section == LibrarySection.PLAYLISTS)
 					{
 						processPlaylistsArray(document, node);
 					}
@@ -997,9 +997,9 @@ namespace iTunesLibraryManager
 		{
 			String location = trackData.getLocationDecoded();
 
-			FileInfo mp3 = new FileInfo(location);
+			FileInfo file = new FileInfo(location);
 
-			if (!mp3.Exists)
+			if (!file.Exists)
 			{
 				this.stats.addBrokenFile(location);
 			}

@@ -282,14 +282,14 @@ namespace iTunesLibraryManager
 					}
 				}
 			}
-			OpenFileDialog saveFileDialog = new OpenFileDialog();
-			saveFileDialog.InitialDirectory = defaultPath;
-			saveFileDialog.Filter = "XML files (*.xml)|*.xml";
-			saveFileDialog.Title = "Choose iTunes Library XML File";
-			saveFileDialog.CheckFileExists = true;
-			if(saveFileDialog.ShowDialog()==DialogResult.OK)
+			OpenFileDialog openFileDialog = new OpenFileDialog();
+			openFileDialog.InitialDirectory = defaultPath;
+			openFileDialog.Filter = "XML files (*.xml)|*.xml";
+			openFileDialog.Title = "Choose iTunes Library XML File";
+			openFileDialog.CheckFileExists = true;
+			if(openFileDialog.ShowDialog()==DialogResult.OK)
 			{
-				tb.Text = saveFileDialog.FileName;
+				tb.Text = openFileDialog.FileName;
 			}
 		}
 		

@@ -21,8 +21,8 @@ namespace iTunesLibraryManager
         private Library loadedSourceLibrary;
 
         /// <summary>
-        /// loadedSourceLibrary may be null. In that case process2 loads the source named in the
-        /// configuration.
+        /// loadedSourceLibrary may be null. In that case processAndSave loads the source named in
+        /// the configuration.
         /// </summary>
         public LibraryTransformEngine(LibraryTransformConfiguration config, Library loadedSourceLibrary, ManualResetEvent eventStop, ManualResetEvent eventStopped, iTunesLibraryManager mainForm)
         {
@@ -102,7 +102,7 @@ namespace iTunesLibraryManager
             DateTime processingStartTime = System.DateTime.Now;
 
             // start processing
-            String strOutputXMLFile = process2();
+            String strOutputXMLFile = processAndSave();
 
             if (strOutputXMLFile == null)
             {
@@ -212,7 +212,7 @@ namespace iTunesLibraryManager
         /// processing is stopped. Each failure shows its own message box first, so callers only
         /// need to test for null.
         /// </summary>
-        private String process2()
+        private String processAndSave()
         {
             // first do some checks...
             System.IO.FileInfo objPrimaryLibraryFile = null;

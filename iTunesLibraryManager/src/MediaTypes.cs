@@ -144,8 +144,8 @@ namespace iTunesLibraryManager
             {
                 buildAudioKindsHashtable();
             }
-            string kindr = kind.ToLower();
-            return audioKinds.ContainsKey(kindr);
+            string kindLower = kind.ToLower();
+            return audioKinds.ContainsKey(kindLower);
         }
 
         public bool kindIsVideo(string kind)
@@ -154,8 +154,8 @@ namespace iTunesLibraryManager
             {
                 buildVideoKindsHashtable();
             }
-            string kindr = kind.ToLower();
-            return videoKinds.ContainsKey(kindr);
+            string kindLower = kind.ToLower();
+            return videoKinds.ContainsKey(kindLower);
         }
 
         private ArrayList getAudioTypes()

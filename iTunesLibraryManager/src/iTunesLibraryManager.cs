@@ -90,7 +90,7 @@ namespace iTunesLibraryManager {
 		private System.Windows.Forms.ToolStripMenuItem contextMenuSettingsMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem contextMenuExitMenuItem;
 		private System.Windows.Forms.MenuStrip menuStrip1;
-		private System.Windows.Forms.ToolStripMenuItem settingsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem mainMenuExitMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem editToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem mainMenuSettingsMenuItem;
@@ -1366,7 +1366,7 @@ namespace iTunesLibraryManager {
 			this.contextMenuSettingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.contextMenuExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-			this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.mainMenuExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.editToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.mainMenuSettingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -1552,7 +1552,7 @@ namespace iTunesLibraryManager {
 			// menuStrip1
 			// 
 			this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-				this.settingsToolStripMenuItem,
+				this.fileToolStripMenuItem,
 				this.editToolStripMenuItem,
 				this.libraryToolStripMenuItem});
 			this.menuStrip1.Location = new System.Drawing.Point(0, 0);
@@ -1561,13 +1561,13 @@ namespace iTunesLibraryManager {
 			this.menuStrip1.TabIndex = 5;
 			this.menuStrip1.Text = "menuStrip1";
 			// 
-			// settingsToolStripMenuItem
+			// fileToolStripMenuItem
 			// 
-			this.settingsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.mainMenuExitMenuItem});
-			this.settingsToolStripMenuItem.Name = "settingsToolStripMenuItem";
-			this.settingsToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
-			this.settingsToolStripMenuItem.Text = "File";
+			this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+			this.fileToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
+			this.fileToolStripMenuItem.Text = "File";
 			// 
 			// mainMenuExitMenuItem
 			// 
