@@ -53,7 +53,7 @@ namespace iTunesLibraryManager
             Encoding encoder = Encoding.UTF8;
             XmlTextWriter w = new XmlTextWriter("AppSettings.xml", encoder);
             w.Formatting = Formatting.Indented;
-            xSerializer.Serialize((XmlWriter)w, this);
+            xSerializer.Serialize(w, this);
             w.Close();
             return true;
         }

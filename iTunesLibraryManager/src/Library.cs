@@ -382,9 +382,6 @@ namespace iTunesLibraryManager
 		/// </summary>
 		private void process()
 		{
-			XmlNodeList nodes = document.ChildNodes;
-			IEnumerator enumerator = nodes.GetEnumerator();
-
 			foreach (XmlNode node in document.ChildNodes)
 			{
 				if (blnProcessingStopped)
@@ -520,7 +517,7 @@ namespace iTunesLibraryManager
 						if (config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.EXCLUDE_ALL)
 						{
 							// Can just remove it
-							arrayNode.RemoveChild((XmlNode)playlist.getDictNode());
+							arrayNode.RemoveChild(playlist.getDictNode());
 						}
 						else if (config.PlaylistFilteringModeEnum == Constants.PlaylistFilteringMode.CHOOSE_PLAYLISTS)
 						{
@@ -529,14 +526,13 @@ namespace iTunesLibraryManager
 
 							if (!selectedPlaylists.contains(thisPlaylistPersistentID))
 							{
-								arrayNode.RemoveChild((XmlNode)playlist.getDictNode());
+								arrayNode.RemoveChild(playlist.getDictNode());
 							}
 						}
 					}
 					else if (playlistProcessingMode == PlaylistProcessingMode.GET_STATISTICS)
 					{
-						iTunesPlaylistSummary iPsummary = (iTunesPlaylistSummary)playlist;
-						stats.addPlaylistSummary(iPsummary);
+						stats.addPlaylistSummary(playlist);
 					}
 				}
 			}
@@ -571,7 +567,6 @@ namespace iTunesLibraryManager
 						TreeNode tn = new TreeNode(playlist.getName());
 						String persistentID = playlist.getPlaylistPersistentID();
 						String parentPersistentID = playlist.getPlaylistParentPersistentID();
-						String playlistID = playlist.getPlaylistID();
 						
 						tn.Tag = playlist.getPlaylistPersistentID();
 
@@ -1226,7 +1221,7 @@ namespace iTunesLibraryManager
 					{
 						if (artist != null)
 						{
-							preferedArtistForDisplay = artist != null ? artist : "";
+							preferedArtistForDisplay = artist;
 						}
 						
 						if (album != null)
@@ -1236,7 +1231,7 @@ namespace iTunesLibraryManager
 					}
 					else
 					{
-						preferedArtistForDisplay = albumArtist != null ? albumArtist : "";
+						preferedArtistForDisplay = albumArtist;
 
 						if (album != null)
 						{

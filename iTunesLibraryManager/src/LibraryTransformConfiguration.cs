@@ -308,10 +308,7 @@ namespace iTunesLibraryManager
             /////////
             // description required
 			
-            string strDescription = "";
-
-            if (this.descriptionField != null)
-                strDescription = this.descriptionField ?? "";
+            string strDescription = this.descriptionField ?? "";
 
             if (strDescription.Length != strDescription.Trim().Length)
                 throw new ValidationException("Configuration description must not begin or end with spaces.");
@@ -354,7 +351,6 @@ namespace iTunesLibraryManager
             if (!destExt.Equals(".xml"))
                 throw new ValidationException("The destination library path is not an xml file.");
 
-            destFile = null;
             try
             {
                 destFile = new System.IO.FileInfo(this.destinationLibraryField);
@@ -389,9 +385,7 @@ namespace iTunesLibraryManager
                         throw new ValidationException("An invalid source audio type has been selected.");
 
                     // find path
-                    string strFind = "";
-                    if (transformRule.Find != null)
-                        strFind = transformRule.Find ?? "";
+                    string strFind = transformRule.Find ?? "";
 
                     if (strFind.Length < 1 || strFind.Trim().Length < 1)
                         throw new ValidationException("All find paths must be populated.");
@@ -401,9 +395,7 @@ namespace iTunesLibraryManager
 
 
                     // replace path
-                    string strReplace = "";
-                    if (transformRule.Replace != null)
-                        strReplace = transformRule.Replace ?? "";
+                    string strReplace = transformRule.Replace ?? "";
 
                     if (strReplace.Length < 1 || strReplace.Trim().Length < 1)
                         throw new ValidationException("All replace paths must be populated.");

@@ -149,9 +149,7 @@ namespace iTunesLibraryManager
             
 
             // prepare message
-            string strMessage = "";
-
-            strMessage = "The following file has been written to:";
+            string strMessage = "The following file has been written to:";
             strMessage = strMessage + Environment.NewLine + Environment.NewLine + strOutputXMLFile;
 
             strMessage = strMessage + Environment.NewLine + Environment.NewLine;

@@ -88,12 +88,12 @@ namespace iTunesLibraryManager
             a.Add(anyAudioFormatMt);
             a.Add(anyVideoFormatMt);
             MediaType separator1 = new MediaType();
-            separator1.id = "-1";
+            separator1.id = Constants.MEDIA_TYPE_LINE.ToString();
             separator1.Description = "--------------------------------";
             a.Add(separator1);
             a.AddRange(getAudioTypes());
             MediaType separator2 = new MediaType();
-            separator2.id = "-1";
+            separator2.id = Constants.MEDIA_TYPE_LINE.ToString();
             separator2.Description = "--------------------------------";
             a.Add(separator2);
             a.AddRange(getVideoTypes());
@@ -105,7 +105,7 @@ namespace iTunesLibraryManager
             ArrayList a = new ArrayList();
             a.AddRange(getAudioTypes());
             MediaType separator = new MediaType();
-            separator.id = "-1";
+            separator.id = Constants.MEDIA_TYPE_LINE.ToString();
             separator.Description = "--------------------------------";
             a.Add(separator);
             a.AddRange(getVideoTypes());

@@ -95,7 +95,7 @@ namespace iTunesLibraryManager
 
                     {
 
-                        ((System.Collections.ArrayList)queue).Clear();
+                        queue.Clear();
 
                     }
 

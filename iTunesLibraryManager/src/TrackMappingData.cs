@@ -45,7 +45,7 @@ namespace iTunesLibraryManager
                 string[] elements = line.Split('|');
                 if (elements.Length == 3)
                 {
-                    TrackMappingEntry tme = new TrackMappingEntry(); ;
+                    TrackMappingEntry tme = new TrackMappingEntry();
                     tme.sourcePath = elements[0];
                     tme.destinationPath = elements[1];
                     tme.rule = elements[2];

@@ -425,7 +425,7 @@ namespace iTunesLibraryManager
             this.panelButtons.Visible = false;
             this.panelProgress.Visible = true;
             // Both flags set means an entry is picked when either of its files is missing.
-            if (findMissingSourceFiles && findMissingDestinationFiles != false)
+            if (findMissingSourceFiles && findMissingDestinationFiles)
             {
                 this.labelCurrentAction.Text = "Selecting entries with missing source file or destination file";
             }

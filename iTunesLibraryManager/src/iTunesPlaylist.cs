@@ -55,49 +55,21 @@ namespace iTunesLibraryManager
                     {
                         nameKeyNode = currKeyNode;
                         nameValueNode = currValueNode;
-                        if (currValue != null)
-                        {
-                            name = currValue;
-                        }
-                        else
-                        {
-                            name = null;
-                        }
+                        name = currValue;
                     }
                     if (currKey.Equals("Playlist Persistent ID"))
                     {
-                        if (currValue != null)
-                        {
-                            playlistPersistentID = currValue;
-                        }
-                        else
-                        {
-                            playlistPersistentID = null;
-                        }
+                        playlistPersistentID = currValue;
                     }
                     if (currKey.Equals("Parent Persistent ID"))
                     {
-                        if (currValue != null)
-                        {
-                            playlistParentPersistentID = currValue;
-                        }
-                        else
-                        {
-                            playlistParentPersistentID = null;
-                        }
+                        playlistParentPersistentID = currValue;
                     }
                     // The else-if chain starts here, so a "Playlist Items" match relies on
                     // "Playlist ID" not matching.
                     if (currKey.Equals("Playlist ID"))
                     {
-                        if (currValue != null)
-                        {
-                            playlistID = currValue;
-                        }
-                        else
-                        {
-                            playlistID = null;
-                        }
+                        playlistID = currValue;
                     }
                     else if (currKey.Equals("Playlist Items") &&
                         child.Name.Equals("array"))
@@ -112,8 +84,8 @@ namespace iTunesLibraryManager
                 }
             }
             // The presence of a key decides the type, whatever its value.
-            smartPlayList = (getSmartCriteriaKeyNode() == null) ? false : true;
-            geniusPlayList = (getGeniusTrackIDKeyNode() == null) ? false : true;
+            smartPlayList = getSmartCriteriaKeyNode() != null;
+            geniusPlayList = getGeniusTrackIDKeyNode() != null;
 
             if (tracksArrayNode != null)
             {

@@ -30,7 +30,7 @@ namespace iTunesLibraryManager.Welratra
         {
 
             // Level defaults to 50 when no second argument is given.
-            Load(when, int.Parse(nextArgument("50"))); ;
+            Load(when, int.Parse(nextArgument("50")));
 
         }
 
